@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no fields or behaviour to configure.
+/// </summary>
+[System.Serializable]
+public class J_EasyJoystickTemplate : UnityEngine.MonoBehaviour
+{
+}
