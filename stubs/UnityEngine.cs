@@ -38,10 +38,11 @@ namespace UnityEngine
 			Physics();
 			foreach (MonoBehaviour b in Behaviours()) Send(b, "Update");
 			foreach (MonoBehaviour b in Behaviours()) Send(b, "OnGUI");
+			if (levelToLoad == null) return;
 			string name = levelToLoad;
 			levelToLoad = null;
-			if (name != null && scenes.ContainsKey(name)) LoadLevel(name);
-			else if (name != null) Debug.LogError("Level '" + name + "' couldn't be loaded: it is not in the build");
+			if (scenes.ContainsKey(name)) LoadLevel(name);
+			else Debug.LogError("Level '" + name + "' couldn't be loaded: it is not in the build");
 		}
 
 		public static void Quit() { foreach (MonoBehaviour b in Behaviours()) Send(b, "OnApplicationQuit"); }
