@@ -78,7 +78,7 @@ namespace UnityEngine
 		static bool Moved(Rigidbody2D body, BoxCollider2D[] colliders, Vector3 step)
 		{
 			body.transform.position += step;
-			bool blocked = colliders.Any(c => c.gameObject == body.gameObject && !c.isTrigger
+			bool blocked = body.gameObject.GetComponents<BoxCollider2D>().Any(c => !c.isTrigger
 				&& colliders.Any(o => o.gameObject != body.gameObject && !o.isTrigger && c.Overlaps(o)));
 			if (blocked) body.transform.position -= step;
 			return !blocked;
