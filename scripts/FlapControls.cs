@@ -5,8 +5,8 @@ using UnityEngine;
 /// Scene loads by name; "Flap" and "Menu" must be in the build settings.
 /// </summary>
 [System.Serializable]
-public class FlapControls : UnityEngine.MonoBehaviour
+public class FlapControls : MonoBehaviour
 {
-	public virtual void playAgain() => UnityEngine.Application.LoadLevel("Flap");
-	public virtual void menu() => UnityEngine.Application.LoadLevel("Menu");
+	public virtual void playAgain() => Application.LoadLevel("Flap");
+	public virtual void menu() => Application.LoadLevel("Menu");
 }

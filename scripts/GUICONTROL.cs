@@ -5,11 +5,11 @@ using UnityEngine;
 /// Menu panel is toggled with SetActive, so it keeps its state while hidden.
 /// </summary>
 [System.Serializable]
-public class GUICONTROL : UnityEngine.MonoBehaviour
+public class GUICONTROL : MonoBehaviour
 {
-	public UnityEngine.GameObject menu;
+	public GameObject menu;
 	public virtual void loadMenu() => menu.SetActive(true);
 	public virtual void closeMenu() => menu.SetActive(false);
-	public virtual void flappyCraft() => UnityEngine.Application.LoadLevel("Flap");
-	public virtual void goToMenu() => UnityEngine.Application.LoadLevel("Menu");
+	public virtual void flappyCraft() => Application.LoadLevel("Flap");
+	public virtual void goToMenu() => Application.LoadLevel("Menu");
 }

@@ -5,6 +5,6 @@ using UnityEngine;
 /// Empty component with no fields or behaviour to configure.
 /// </summary>
 [System.Serializable]
-public class J_EasyTouchTemplate : UnityEngine.MonoBehaviour
+public class J_EasyTouchTemplate : MonoBehaviour
 {
 }

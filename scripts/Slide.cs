@@ -2,9 +2,9 @@ using System;
 using UnityEngine;
 
 [System.Serializable]
-public class Slide : UnityEngine.MonoBehaviour
+public class Slide : MonoBehaviour
 {
-	public UnityEngine.Transform bg;
+	public Transform bg;
 	public int direction;
 
 	public virtual void Start()

@@ -6,21 +6,21 @@ using UnityEngine;
 /// other stays put.
 /// </summary>
 [System.Serializable]
-public class bord : UnityEngine.MonoBehaviour
+public class bord : MonoBehaviour
 {
 	public int type;
-	private UnityEngine.Camera cam;
+	private Camera cam;
 
 	public virtual void Start()
 	{
-		cam = UnityEngine.GameObject.FindGameObjectWithTag("MainCamera").camera;
+		cam = GameObject.FindGameObjectWithTag("MainCamera").camera;
 		if (type == 1)
 		{
-			transform.position = cam.ScreenToWorldPoint(new UnityEngine.Vector3(0, 0, 8));
+			transform.position = cam.ScreenToWorldPoint(new Vector3(0, 0, 8));
 		}
 		else if (type == 2)
 		{
-			transform.position = cam.ScreenToWorldPoint(new UnityEngine.Vector3(UnityEngine.Screen.width, 0, 8));
+			transform.position = cam.ScreenToWorldPoint(new Vector3(Screen.width, 0, 8));
 		}
 	}
 }
