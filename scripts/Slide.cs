@@ -15,22 +15,20 @@ public class Slide : MonoBehaviour
 	{
 		// Flip direction only once outside [-10, 10], so the background overshoots by up to one
 		// step.
-		if (!(bg.position.x <= 10)) direction = 1;
-		if (!(bg.position.x >= -10)) direction = 0;
+		if (bg.position.x > 10) direction = 1;
+		if (bg.position.x < -10) direction = 0;
 		// Direction 0 moves right, 1 moves left, 0.01 units per frame, so speed depends on frame
 		// rate.
 		if (direction == 0)
 		{
-			float x = bg.position.x + 0.01f;
 			var pos = bg.position;
-			pos.x = x;
+			pos.x += 0.01f;
 			bg.position = pos;
 		}
 		if (direction == 1)
 		{
-			float x = bg.position.x - 0.01f;
 			var pos = bg.position;
-			pos.x = x;
+			pos.x -= 0.01f;
 			bg.position = pos;
 		}
 	}
