@@ -39,8 +39,6 @@ public class Build : MonoBehaviour
     }
 	public void createBlock(int x, int y, int texture, int count)
 	{
-		GameObject go;
-		
 	}
     /// <summary>
     /// Each colour selects its block only if its PlayerPrefs key exists; otherwise the shop scene

@@ -39,10 +39,8 @@ public class Pickaxe {
 	}
 
 	public static Pickaxe GetNextPick() {
-		byte id = current.id;
 		// The next pick is id+1, so DIAMOND (4) gets null and the chain ends there.
-		Pickaxe p = Pickaxe.FromID((byte) (id+1));
-		return p;
+		return Pickaxe.FromID((byte) (current.id+1));
 	}
 
 	public static void UpdatePickaxe() {
