@@ -21,15 +21,15 @@ public class MovementControls : MonoBehaviour {
 		Vector2 axis = Joystick.JoystickAxis;
 		Vector2 currentVelocity = rigidbody2D.velocity;
 
-		float oldGroundSpeedX = axis.x * WalkSpeed;
+		float targetSpeedX = axis.x * WalkSpeed;
 
 		bool walking = false;
 
 		// The joystick only raises speed toward the target and never slows faster motion in the
 		// same direction.
 		if (axis.x > 0) {
-			if (currentVelocity.x < oldGroundSpeedX) {
-				currentVelocity.x = oldGroundSpeedX;
+			if (currentVelocity.x < targetSpeedX) {
+				currentVelocity.x = targetSpeedX;
 			}
 
 			transform.eulerAngles = new Vector3(0, 0, 0);
@@ -37,8 +37,8 @@ public class MovementControls : MonoBehaviour {
 			walking = true;
 		}
 		if (axis.x < 0) {
-			if (currentVelocity.x > oldGroundSpeedX) {
-				currentVelocity.x = oldGroundSpeedX;
+			if (currentVelocity.x > targetSpeedX) {
+				currentVelocity.x = targetSpeedX;
 			}
 
 			transform.eulerAngles = new Vector3(0, 180, 0);
@@ -56,8 +56,8 @@ public class MovementControls : MonoBehaviour {
 
 		// About 10 times deltaTime of the horizontal speed is removed each frame, which is roughly
 		// a sixth at 60 fps.
-		float airFriction = 10 * currentVelocity.x * Time.deltaTime;
-		currentVelocity.x -= airFriction;
+		float friction = 10 * currentVelocity.x * Time.deltaTime;
+		currentVelocity.x -= friction;
 
 		rigidbody2D.velocity = currentVelocity;
 		
