@@ -152,8 +152,7 @@ public class Inventory : MonoBehaviour {
 
 		if (!crafting) {
 			if (Pickaxe.GetNextPick() != null) {
-				string pickAppendText = Pickaxe.GetNextPick().pickaxeName;
-				text.text = pickAppendText + " (x15 "+  Pickaxe.GetNextPick().blockType.blockName + ")";
+				text.text = Pickaxe.GetNextPick().pickaxeName + " (x15 "+  Pickaxe.GetNextPick().blockType.blockName + ")";
 			} else {
 				text.text = "No higher pickaxe.";
 			}
@@ -195,7 +194,7 @@ public class Inventory : MonoBehaviour {
 		if (identifier == "pickaxe" && !crafting) {
 			Pickaxe nextPick = Pickaxe.GetNextPick();
 
-			if (Pickaxe.GetNextPick() != null) {
+			if (nextPick != null) {
 				if (GetItemAmount(nextPick.blockType) >= 15) {
 					crafting = true;
 					// The wait is 60 seconds per pickaxe id, from 60 s for stone to 240 s for
@@ -228,7 +227,7 @@ public class Inventory : MonoBehaviour {
 				if (nextPick != null) {
 					RemoveItems(nextPick.blockType, 15);
 					
-					Pickaxe.current = Pickaxe.GetNextPick();
+					Pickaxe.current = nextPick;
 					Pickaxe.UpdatePickaxe();
 					
 					SkipCraftingButton.SetActive(false);
