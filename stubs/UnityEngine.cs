@@ -49,7 +49,7 @@ namespace UnityEngine
 
 		public static void Pause() { foreach (MonoBehaviour b in Behaviours()) Send(b, "OnApplicationPause"); }
 
-		static IEnumerable<T> Active<T>() => objects.ToArray().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>().ToArray());
+		internal static IEnumerable<T> Active<T>() => objects.ToArray().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>().ToArray());
 
 		static IEnumerable<MonoBehaviour> Behaviours() => Active<MonoBehaviour>();
 
@@ -97,8 +97,7 @@ namespace UnityEngine
 			Engine.objects.Remove(go);
 		}
 
-		public static Object FindObjectOfType(Type type) =>
-			Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).FirstOrDefault(type.IsInstanceOfType);
+		public static Object FindObjectOfType(Type type) => Engine.Active<Component>().FirstOrDefault(type.IsInstanceOfType);
 	}
 
 	public class GameObject : Object
